@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class AxesTest : MonoBehaviour {
+	private Axes axes;
+	// Use this for initialization
+	void Start () {
+		axes = Axes.Randomize();
+		
+		Axes inv = axes.Inverse();
+		
+		Debug.Log(axes.X + " " + axes.Y + " " + axes.Z);
+		Debug.Log(inv.X + " " + inv.Y + " " + inv.Z);
+		
+		Debug.Log(axes.Q * axes.Inverse().Q);
+		
+		Axes test = axes * axes.Inverse();
+		
+		Debug.Log(test.X + " " + test.Y + " " + test.Z);
+		
+		transform.rotation = axes.Q;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// Draws the rotated basis vectors each frame; L applies one more quarter turn.
+		Quaternion basis = Quaternion.identity;
+		Axes rotation = axes;
+		
+		Debug.DrawLine(transform.position, transform.position + basis * (rotation * IntVector.right).ToVector3(), Color.red);
+		Debug.DrawLine(transform.position, transform.position + basis * (rotation * IntVector.up).ToVector3(), Color.green);
+		Debug.DrawLine(transform.position, transform.position + basis * (rotation * IntVector.forward).ToVector3(), Color.blue);
+		
+		Debug.Log(axes.X + " " + axes.Y + " " + axes.Z);
+		
+		if (Input.GetKeyDown(KeyCode.L)) {
+			axes = axes * new Axes(1, 3, -2);
+		}
+	}
+}
