@@ -8,14 +8,14 @@ public class AxesTest : MonoBehaviour {
 		
 		Axes inv = axes.Inverse();
 		
-		Debug.Log(axes.X + " " + axes.Y + " " + axes.Z);
-		Debug.Log(inv.X + " " + inv.Y + " " + inv.Z);
+		Debug.Log(axes.x + " " + axes.y + " " + axes.z);
+		Debug.Log(inv.x + " " + inv.y + " " + inv.z);
 		
 		Debug.Log(axes.Q * axes.Inverse().Q);
 		
 		Axes test = axes * axes.Inverse();
 		
-		Debug.Log(test.X + " " + test.Y + " " + test.Z);
+		Debug.Log(test.x + " " + test.y + " " + test.z);
 		
 		transform.rotation = axes.Q;
 	}
@@ -30,7 +30,7 @@ public class AxesTest : MonoBehaviour {
 		Debug.DrawLine(transform.position, transform.position + basis * (rotation * IntVector.up).ToVector3(), Color.green);
 		Debug.DrawLine(transform.position, transform.position + basis * (rotation * IntVector.forward).ToVector3(), Color.blue);
 		
-		Debug.Log(axes.X + " " + axes.Y + " " + axes.Z);
+		Debug.Log(axes.x + " " + axes.y + " " + axes.z);
 		
 		if (Input.GetKeyDown(KeyCode.L)) {
 			axes = axes * new Axes(1, 3, -2);

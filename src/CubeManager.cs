@@ -143,7 +143,7 @@ public class CubeManager : TransitionManager
 	/// The fade is advanced by -time, so it starts after a 2 to 4 second delay and lasts 2 seconds;
 	/// the object is destroyed just as the fade ends.
 	/// </summary>
-	public void Jettison(ManagedTransition sender)
+	public void Jettison(ManagedTransition sender = null)
 	{
 		float time = Random.Range(2f, 4f);
 		EnablePhysics();

@@ -69,6 +69,16 @@ public class Glide : ManagedTransition {
 		}
 	}
 
+	/// <summary>
+	/// Received by message: the glide ends at the end transform's local pose, starting from the
+	/// object's own.
+	/// </summary>
+	void SetEndState (Transform end) {
+		StartDirection = transform.localRotation;
+		EndPosition = end.localPosition;
+		EndDirection = end.localRotation;
+	}
+
 	public override bool IsRotation {
 		get {
 			return true;

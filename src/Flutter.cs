@@ -20,7 +20,7 @@ public class Flutter : Backface
 	void FixedUpdate()
 	{
 		Vector4 n = new Vector4();
-		SimplexNoise.Noise(NoiseScale * GetComponent<Rigidbody>().position, Time.time, ref n);
+		SimplexNoise.Noise(NoiseScale * GetComponent<Rigidbody>().position, Time.time, out n);
 		// Desired velocity change: drift plus noise wind, scaled by the fade-in, minus current
 		// velocity.
 		Vector3 motion = scale * (Drift + WindScale * new Vector3(n.x, n.y, n.z)) - GetComponent<Rigidbody>().velocity;

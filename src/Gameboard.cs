@@ -275,6 +275,7 @@ public class Gameboard : Polycube {
 		fade.ApplyToFace (face);
 	}
 	void Start () {
+		Source.Instance.Deliver (this, ground, goal);
 	}
 
 	void RecurseTransform (Transform t, List<IntVector> list) {

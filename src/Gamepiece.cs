@@ -158,6 +158,10 @@ public class Gamepiece : Polycube
 		jiggles[index] = newJiggle;
 	}
 
+	void Start () {
+		Source.Instance.Deliver(this, positions);
+	}
+
 	void Awake () {
 		if (size == 0) {
 			// Picks 1 to 7 cubes when no size was set; the board may fit fewer, so size is reread

@@ -1,6 +1,22 @@
 using System.Collections.Generic;
 
+using UnityEngine;
+
 public class Logo : Polycube {
+	/// <summary>
+	/// The slots are the leaves of the layout under the logo.
+	/// </summary>
+	void Start () {
+		List<GameObject> leaves = new List<GameObject>();
+		CubeString.FindLeaves(gameObject, leaves);
+		List<IntVector> slots = new List<IntVector>();
+		foreach (GameObject leaf in leaves) {
+			Vector3 p = transform.InverseTransformPoint(leaf.transform.position);
+			slots.Add(new IntVector(Mathf.RoundToInt(p.x), Mathf.RoundToInt(p.y), Mathf.RoundToInt(p.z)));
+		}
+		Source.Instance.Deliver(this, slots);
+	}
+	
 	/// <summary>
 	/// Unlike Gamepiece, every delivered cube is appended, and it links to each neighbour already
 	/// received.
