@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The main menu: two buttons of cube text that flip in, and react to the pointer; PLAY brings the
+/// The main menu: three buttons of cube text that flip in, and react to the pointer; PLAY brings the
 /// logo and the menu camera. Commands: wait S, hold KEYS S, point X Y, click, message TEXT,
 /// digit N.
 /// </summary>
@@ -36,14 +36,16 @@ public class MenuStage : Stage {
 		GameObject menu = Inactive ("Menu");
 		ManagedMenu managedMenu = menu.AddComponent<ManagedMenu> ();
 		Buttons = new CubeText[] {
-			Button (managedMenu, "PLAY", new Vector3 (-6, 4, 30), Assets.Explode, 0),
-			Button (managedMenu, "QUIT", new Vector3 (-6, -4, 30), Assets.Flutter, 40)
+			Button (managedMenu, "PLAY", new Vector3 (-6, 6, 30), Assets.Explode, 0),
+			Button (managedMenu, "HELP", new Vector3 (-6, 0, 30), Assets.Flutter, 40),
+			Button (managedMenu, "QUIT", new Vector3 (-6, -6, 30), Assets.Explode, 80)
 		};
 		Buttons [0].gameObject.AddComponent<CubeTextButton> ();
 		MainMenuClick click = Buttons [0].gameObject.AddComponent<MainMenuClick> ();
 		click.Logo = logo;
 		click.Menu = Assets.MenuCamera;
 		Buttons [1].gameObject.AddComponent<CubeTextButtonJiggle> ();
+		Buttons [2].gameObject.AddComponent<CubeTextButton> ();
 		menu.SetActive (true);
 
 		Digit = new CubeDigit ();

@@ -31,6 +31,13 @@ static class Play {
 		}
 	}
 
+	public static Transform Child (Transform parent, int index) {
+		foreach (Transform child in parent) {
+			if (index-- == 0) return child;
+		}
+		return null;
+	}
+
 	public static List<IntVector> Cells (Gamepiece piece) {
 		List<IntVector> cells = new List<IntVector> ();
 		for (int i = 0; i < piece.Size; i++) {
