@@ -157,7 +157,7 @@ public class MenuStage : Stage {
 			+ " | camera " + (menuCamera ? "MenuCamera " : "still ") + Camera.transform.position
 			+ " | logo " + (logo ? landed + "/" + cubes + " cubes" : "none")
 			+ " | message " + (message ? "depth " + message.transform.localPosition.z.ToString ("F1") + " " + shown.Status
-				+ " " + shown.GetComponent<Renderer> ().materials [0].color : "none")
+				+ " alpha " + shown.GetComponent<Renderer> ().materials [0].color.a.ToString ("F2") : "none")
 			+ " | digit " + DigitCells ();
 	}
 }

@@ -55,8 +55,6 @@ namespace UnityEngine
 		public int layer;
 		public Transform transform { get; private set; }
 
-		public GameObject () : this ("New Game Object") { }
-
 		public GameObject (string name) {
 			this.name = name;
 			transform = new Transform ();
@@ -64,8 +62,6 @@ namespace UnityEngine
 			components.Add (transform);
 			Scene.objects.Add (this);
 		}
-
-		public bool activeSelf { get { return activeSelf_; } }
 
 		public bool activeInHierarchy {
 			get { return activeSelf_ && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }

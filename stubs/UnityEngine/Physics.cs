@@ -63,7 +63,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public float distance;
 	}
 
 	public abstract class Collider : Component
@@ -106,7 +105,6 @@ namespace UnityEngine
 			// t is measured along the ray's unit direction in the world, since d maps it there.
 			float t = Math.Max (near, 0);
 			hitInfo.point = ray.origin + ray.direction * t;
-			hitInfo.distance = t;
 			return t <= maxDistance;
 		}
 	}
