@@ -53,9 +53,9 @@ public class ArcadeRules : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A piece of 1 to 7 cubes, no more than are left.
+	/// A piece of 1 to 7 cubes, no more than are left, while the goal has cells to fit it to.
 	/// </summary>
 	void NextGamepiece () {
-		if (counter.Count > 0) control.CreateGamepiece (Mathf.Min (Random.Range (1, 8), counter.Count));
+		if (counter.Count > 0 && gameboard.nUnfilled > 0) control.CreateGamepiece (Mathf.Min (Random.Range (1, 8), counter.Count));
 	}
 }

@@ -40,11 +40,12 @@ namespace UnityEngine
 			return found;
 		}
 
+		/// <summary>As in Unity, a script's exception is logged and the rest goes on.</summary>
 		static void Invoke (MethodInfo m, object target, object[] args) {
 			try {
 				m.Invoke (target, args);
 			} catch (TargetInvocationException e) {
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture (e.InnerException).Throw ();
+				Console.Error.WriteLine (e.InnerException);
 			}
 		}
 
