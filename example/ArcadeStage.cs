@@ -123,11 +123,13 @@ public class ArcadeStage : Stage {
 
 	public override string State () {
 		string cells = "";
+		float off = 0;
 		Gamepiece piece = Piece;
 		for (int i = 0; piece && i < piece.Size; i++) {
 			cells += " " + piece.GetCubePosition (i);
+			off = Mathf.Max (off, Vector3.Distance (piece.GetCube (i).transform.position, Board.transform.TransformPoint (piece.GetCubePosition (i).ToVector3 ())));
 		}
-		return "piece" + (piece ? cells : " none")
+		return "piece" + (piece ? cells + " (cubes within " + off.ToString ("F2") + " of them)" : " none")
 			+ " | goal left " + (Board ? Board.nUnfilled.ToString () : "-")
 			+ " | counter " + (Rules ? Rules.counter.Count.ToString () : "-")
 			+ " | lost " + (Rules ? Rules.CubesLost.ToString () : "-")
