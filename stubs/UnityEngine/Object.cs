@@ -63,7 +63,7 @@ namespace UnityEngine
 			Scene.objects.Add (this);
 		}
 
-		public bool activeInHierarchy {
+		internal bool activeInHierarchy {
 			get { return activeSelf_ && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 

@@ -37,7 +37,7 @@ namespace UnityEngine
 			get { return parentTransform == null ? localScale : Vector3.Scale (parentTransform.LossyScale, localScale); }
 		}
 
-		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
+		internal Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
 		public int childCount { get { return children.Count; } }
 
