@@ -152,11 +152,13 @@ public class MenuStage : Stage {
 			}
 		}
 		GameObject message = LastMessage == null ? null : GameObject.Find (LastMessage);
-		FaceManager shown = message ? message.GetComponent<Message> ().Pixels [0].GetComponent<FaceManager> () : null;
+		// A message whose text failed to build has no faces to show.
+		List<GameObject> pixels = message ? message.GetComponent<Message> ().Pixels : null;
+		FaceManager shown = pixels != null && pixels.Count > 0 ? pixels [0].GetComponent<FaceManager> () : null;
 		return state + " | faces flying " + flying
 			+ " | camera " + (menuCamera ? "MenuCamera " : "still ") + Camera.transform.position
 			+ " | logo " + (logo ? landed + "/" + cubes + " cubes" : "none")
-			+ " | message " + (message ? "depth " + message.transform.localPosition.z.ToString ("F1") + " " + shown.Status
+			+ " | message " + (shown ? "depth " + message.transform.localPosition.z.ToString ("F1") + " " + shown.Status
 				+ " alpha " + shown.GetComponent<Renderer> ().materials [0].color.a.ToString ("F2") : "none")
 			+ " | digit " + DigitCells ();
 	}

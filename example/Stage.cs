@@ -42,19 +42,25 @@ public abstract class Stage {
 	public string Run (string line) {
 		string[] words = line.Trim ().Split ((char[])null, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0) return State ();
-		if (words [0] == "wait" && words.Length == 2) {
-			Wait (Number (words [1]));
-		} else if (words [0] == "hold" && words.Length == 3) {
-			string[] names = words [1].Split ('+');
-			KeyCode[] keys = new KeyCode[names.Length];
-			for (int i = 0; i < names.Length; i++) {
-				keys [i] = (KeyCode)Enum.Parse (typeof (KeyCode), names [i], true);
+		try {
+			if (words [0] == "wait" && words.Length == 2) {
+				Wait (Number (words [1]));
+			} else if (words [0] == "hold" && words.Length == 3) {
+				float seconds = Number (words [2]);
+				string[] names = words [1].Split ('+');
+				KeyCode[] keys = new KeyCode[names.Length];
+				for (int i = 0; i < names.Length; i++) {
+					if (!Enum.TryParse (names [i], true, out keys [i])) throw new FormatException ();
+				}
+				Host.Hold (keys);
+				Wait (seconds);
+				Host.Hold ();
+				Wait (FrameSeconds);
+			} else if (!Command (words)) {
+				return "unknown command: " + line;
 			}
-			Host.Hold (keys);
-			Wait (Number (words [2]));
-			Host.Hold ();
-			Wait (FrameSeconds);
-		} else if (!Command (words)) {
+		} catch (FormatException) {
+			// A word or number that does not parse.
 			return "unknown command: " + line;
 		}
 		return State ();

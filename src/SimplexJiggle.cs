@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps its object jiggling about where it stood when the jiggle began (StationaryPosition, in
-/// its parent's frame) by simplex noise, until FadeOut. Like Shift, it moves its object only by
-/// the change of its offset, so other transitions still add to the motion.
+/// Keeps its object jiggling by simplex noise until FadeOut. StationaryPosition only picks where
+/// in the noise the jiggle reads. Like Shift, it moves its object only by the change of its
+/// offset, so other transitions still add to the motion.
 /// </summary>
 public class SimplexJiggle : ManagedTransition {
 	public Vector3 StationaryPosition;

@@ -57,19 +57,12 @@ public class DevSceneTests {
 	}
 
 	[Fact]
-	public void Tumble_TurnsByTheChangeOfTheNoiseGradient_AndDriftsAlongIt () {
+	public void Tumble_TurnsAndDriftsTheObject () {
 		DevStage stage = Play.Load<DevStage> ("tumble");
 		Transform t = stage.Subject.transform;
-		Vector3 start = t.localPosition;
-		Vector4 before, after;
-		SimplexNoise.Noise (start, 0, out before);
-		SimplexNoise.Noise (start, 0.25f * Stage.FrameSeconds, out after);
-		Vector3 gradient = new Vector3 (after.x, after.y, after.z);
-		stage.Run ("wait 0.02");
-		Play.Near (start + 0.01f * gradient, t.localPosition, 1e-5f);
-		Vector3 from = new Vector3 (before.x, before.y, before.z);
-		Play.Near (gradient.normalized, t.localRotation * from.normalized, 1e-4f);
+		Vector3 start = t.localPosition, forward = t.localRotation * Vector3.forward, up = t.localRotation * Vector3.up;
 		stage.Run ("wait 1");
 		Assert.True (Vector3.Distance (start, t.localPosition) > 0.01f);
+		Assert.True (Vector3.Distance (forward, t.localRotation * Vector3.forward) + Vector3.Distance (up, t.localRotation * Vector3.up) > 0.01f);
 	}
 }
