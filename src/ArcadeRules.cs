@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -37,7 +38,13 @@ public class ArcadeRules : MonoBehaviour {
 		// Back on the board, the piece stands at its cells while the gizmo finishes its moves.
 		gamepiece.transform.parent = gameboard.transform;
 		gamepiece.ForceMove (gamepiece.Position);
-		gameboard.Fill (gamepiece).Report ();
+		FillResult result = gameboard.Fill (gamepiece);
+		result.Report ();
+		// Fill hands on the faces it replaced at each join; they are no longer part of a cube.
+		foreach (FusedFacePair pair in result.GameboardPairs.Concat (result.OutsidePairs)) {
+			Destroy (pair.FaceA.gameObject);
+			Destroy (pair.FaceB.gameObject);
+		}
 		gamepiece.Settle ();
 		if (gameboard.nUnfilled == 0) gameboard.Recast ();
 		else NextGamepiece ();

@@ -21,12 +21,16 @@ public class SoundLibrary : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Plays the clip from a new AudioSource on the object.
+	/// Plays the clip from an AudioSource on an object of its own at the target's position, so the
+	/// target keeps only its own sources; the object goes once the clip has played.
 	/// </summary>
 	public static AudioSource PlayClip (GameObject target, AudioClip clip) {
-		AudioSource source = target.AddComponent<AudioSource> ();
+		GameObject player = new GameObject (clip.name);
+		player.transform.position = target.transform.position;
+		AudioSource source = player.AddComponent<AudioSource> ();
 		source.clip = clip;
 		source.Play ();
+		player.AddComponent<OneShot> ();
 		return source;
 	}
 
@@ -38,5 +42,19 @@ public class SoundLibrary : MonoBehaviour {
 	public static float MajorChord (int n) {
 		int octave = Mathf.FloorToInt (n / 3f);
 		return Mathf.Pow (2, octave + arpeggio [n - 3 * octave] / 12f);
+	}
+}
+
+/// <summary>
+/// Destroys its object once its AudioSource has played the clip through, at the pitch that the
+/// caller gave it.
+/// </summary>
+public class OneShot : MonoBehaviour {
+	float played;
+
+	void Update () {
+		AudioSource source = GetComponent<AudioSource> ();
+		played += source.pitch * Time.unscaledDeltaTime;
+		if (played >= source.clip.length) Destroy (gameObject);
 	}
 }

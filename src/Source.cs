@@ -63,6 +63,7 @@ public class Source : MonoBehaviour {
 
 	IEnumerator deliver (Polycube polycube, List<IntVector> slots) {
 		if (slots.Count == 0) polycube.CompleteDelivery (null);
+		int gliding = slots.Count;
 		for (int i = 0; i < slots.Count && polycube; i++) {
 			CubeManager cube = Emit ();
 			cube.transform.parent = polycube.transform;
@@ -70,7 +71,8 @@ public class Source : MonoBehaviour {
 			Glide glide = Launch (cube, slots [i].ToVector3 (), Quaternion.identity);
 			glide.TotalSeconds = GlideSeconds;
 			polycube.Receive (cube, glide, slots [i]);
-			if (i == slots.Count - 1) glide.OnComplete += polycube.CompleteDelivery;
+			// A glide may end early, so the polycube is told when the last of them ends.
+			glide.OnComplete += sender => { if (--gliding == 0) polycube.CompleteDelivery (sender); };
 			yield return new WaitForSeconds (SecondsPerCube);
 		}
 	}

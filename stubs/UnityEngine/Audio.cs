@@ -5,10 +5,14 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public int samples { get; private set; }
+		public int frequency { get; private set; }
+
+		/// <summary>Seconds.</summary>
+		public float length { get { return (float)samples / frequency; } }
 
 		/// <summary>A blank clip of the given length in samples.</summary>
 		public static AudioClip Create (string name, int lengthSamples, int channels, int frequency, bool stream) {
-			return new AudioClip { name = name, samples = lengthSamples };
+			return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
 		}
 	}
 

@@ -108,6 +108,43 @@ public class ArcadeTests {
 	}
 
 	[Fact]
+	public void APieceWhoseLastCubeIsLost_IsTakenOnceItsCubesHaveLanded_AndLandsWithSixFacesACube () {
+		ArcadeStage stage = Play.Arcade (24);
+		Gamepiece first = stage.Piece;
+		Host.Hold (KeyCode.Space);
+		Play.Until (stage, () => stage.Piece != first, 3);
+		Host.Hold ();
+		Play.Until (stage, () => stage.Piece, 5);
+		Gamepiece piece = stage.Piece;
+		// The last of five cubes was bound for the column of ground.
+		Assert.Equal (1, stage.Rules.CubesLost);
+		for (int i = 0; i < piece.Size; i++) {
+			CubeManager cube = piece.GetCube (i);
+			Assert.Null (cube.GetComponent<Glide> ());
+			// The cube's AudioSource is its rattle.
+			Assert.True (cube.GetComponent<AudioSource> ().loop);
+			Assert.Equal (first.RattleSound, cube.GetComponent<AudioSource> ().clip);
+		}
+		// Landing beside the first cube, it joins it by a pair of faces, which are replaced.
+		Host.Hold (KeyCode.Space);
+		string log = Play.Log (() => Play.Until (stage, () => stage.Piece != piece, 3));
+		Host.Hold ();
+		Assert.Contains ("OB Pairs: 1", log);
+		stage.Wait (Stage.FrameSeconds);
+		foreach (Gamepiece landed in new[] { first, piece }) {
+			for (int i = 0; i < landed.Size; i++) {
+				int faces = 0;
+				foreach (Transform child in landed.GetCube (i).transform) {
+					if (child.GetComponent<FaceManager> ()) faces++;
+				}
+				Assert.Equal (6, faces);
+				// Halted, the piece silenced its rattles, and no other source is left.
+				Assert.Null (landed.GetCube (i).GetComponent<AudioSource> ());
+			}
+		}
+	}
+
+	[Fact]
 	public void FullGoal_RecastsTheBoardAndCountsTheNewGoal () {
 		// The first piece is a flat square right above the goal.
 		ArcadeStage stage = Play.Arcade (6);
