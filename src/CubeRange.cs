@@ -206,6 +206,10 @@ public class CubeChar {
 		pixels = CubeFont.GetChar(c);
 	}
 
+	public bool IsSpace {
+		get { return _c == ' '; }
+	}
+
 	public GameObject CreateGameObject(GameObject prototypeFace) {
 		GameObject gameObject = new GameObject(_c.ToString());
 		for (int x = 0; x < 3; ++x) {
@@ -253,9 +257,13 @@ public class CubeString {
 
 	public Vector3 Size {
 		get {
-			// Four units per character minus the trailing gap; 3 characters give width 11. Spaces
-			// are counted at full width here.
-			return new Vector3(4*chars.Length-1, 5, 1);
+			// Four units per character and two per space, as CreateGameObject lays them out, minus
+			// the trailing gap; "A B" gives width 9.
+			int width = -1;
+			foreach (CubeChar c in chars) {
+				width += c.IsSpace ? 2 : 4;
+			}
+			return new Vector3(width, 5, 1);
 		}
 	}
 
@@ -455,17 +463,15 @@ public class CubeTextButton : InteractiveObject {
 
 	override protected void Click (Vector3 point) {
 		GetComponent<Collider>().Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out raycastHit, float.PositiveInfinity);
+		int spinning = cubeText.Pixels.Count;
 		for (int x = 0; x < cubeText.Pixels.Count; ++x) {
 			TransitionManager manager = cubeText.Pixels[x].GetComponent<TransitionManager>();
 			// One-second lead before the ripple of spins begins.
 			Spin spin = manager.AddDelayedTransition<Spin>(1f + 0.05f * (raycastHit.point - cubeText.Pixels[x].transform.position).magnitude + 0.1f * UnityEngine.Random.value);
 			spin.TotalSeconds = 0.5f;
 			spin.SetUnscaledTime();
-			// Only the last face's spin destroys the button; with jitter up to 0.1 s it may finish
-			// before some other faces.
-			if (x == cubeText.Pixels.Count - 1) {
-				spin.OnComplete += this.DestroyObject;
-			}
+			// Whichever spin ends last destroys the button, as distance and jitter order them.
+			spin.OnComplete += sender => { if (--spinning == 0) DestroyObject(sender); };
 		}
 		GetComponent<Collider>().enabled = false;
 		transform.parent = MenuManager.Instance.transform;
@@ -522,6 +528,7 @@ public class CubeTextFlipIn : MonoBehaviour {
 		cubeText = GetComponent<CubeText>();
 		if (!cubeText) {
 			Destroy(this);
+			return;
 		}
 		for (int x = 0; x < cubeText.Pixels.Count; ++x) {
 			GameObject pixel = cubeText.Pixels[x];
@@ -562,6 +569,7 @@ public class CubeTextSheen : MonoBehaviour {
 		cubeText = GetComponent<CubeText>();
 		if (!cubeText) {
 			Destroy(this);
+			return;
 		}
 		if (cubeText.Pixels.Count == 0) {
 			return;

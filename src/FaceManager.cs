@@ -37,6 +37,7 @@ public class FaceManager : TransitionManager
 	}
 
 	Material[] transitionMaterials;
+	Mesh mesh;
 	void Awake()
 	{
 		// Picks one of 64 tiles on an 8x8 atlas; an odd column flips U and an even row flips V.
@@ -44,7 +45,7 @@ public class FaceManager : TransitionManager
 		int atlasIndex = Random.Range(0, 64);
 		int atlasIndexX = atlasIndex >> 3;
 		int atlasIndexY = atlasIndex & 7;
-		Mesh mesh = gameObject.GetComponent<MeshFilter>().mesh;
+		mesh = gameObject.GetComponent<MeshFilter>().mesh;
 		int sign1 = ((atlasIndexX % 2) == 1) ? (-1) : (1);
 		int sign2 = -(1 - (atlasIndexY % 2) * 2);
 		Vector2[] points = mesh.uv;
@@ -136,7 +137,9 @@ public class FaceManager : TransitionManager
 
 	public void CloneStatus(FaceManager face)
 	{
-		// Clears the target's list without calling RemoveFromFace on its old effects.
+		// The target's old effects let go of it, so none of them completes it later.
+		foreach(var effect in face.effects)
+			effect.RemoveFromFace(face);
 		face.effects.Clear();
 		face.Status = Status;
 		foreach(var effect in effects)
@@ -149,5 +152,6 @@ public class FaceManager : TransitionManager
 	{
 		foreach(var mat in transitionMaterials)
 			Destroy(mat);
+		Destroy(mesh);
 	}
 }

@@ -599,7 +599,6 @@ public class Gameboard : Polycube {
 			ground.Add (unfilled [i]);
 			filled.Add (unfilled [i]);
 			filledCubes.Add (unfilledCubes [i]);
-			CubeManager.AvailableCubes.Add (unfilledCubes [i]);
 			FreezeCube (unfilledCubes [i], i);
 			yield return new WaitForSeconds (secondsPerFreeze);
 			secondsPerFreeze -= acceleration;

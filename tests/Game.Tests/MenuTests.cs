@@ -120,10 +120,10 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void CubeString_SpacesHalfWidthInTextButFullWidthInSizeAndTargets () {
+	public void CubeString_SpacesHalfWidthInTextAndSizeButFullWidthInTargets () {
 		Play.Load<MenuStage> ("menu");
 		CubeString text = new CubeString ("A B");
-		Play.Near (new Vector3 (11, 5, 1), text.Size);
+		Play.Near (new Vector3 (9, 5, 1), text.Size);
 		GameObject built = text.CreateGameObject (CubeFont.Pixel);
 		Assert.Equal (2, built.transform.childCount);
 		Play.Near (new Vector3 (6, 0, 0), Play.Child (built.transform, 1).localPosition);
@@ -165,6 +165,15 @@ public class MenuTests {
 		Assert.Equal (new[] { face.GroundFace }, renderer.materials);
 		Assert.Contains ("does not affect", Play.Log (() => face.CompleteEffect (hot)));
 		Assert.Equal (FaceStatus.Hot, face.Status);
+		// A face given another's status no longer hears from the effects it had.
+		Manual stale = face.gameObject.AddComponent<Manual> ();
+		stale.SetStatus (FaceStatus.Ghost);
+		stale.ApplyToFace (face);
+		FaceManager other = Object.Instantiate (Assets.Face).GetComponent<FaceManager> ();
+		other.Status = FaceStatus.Ground;
+		other.CloneStatus (face);
+		stale.Complete ();
+		Assert.Equal (FaceStatus.Ground, face.Status);
 	}
 
 	[Fact]
