@@ -103,7 +103,7 @@ public class Control : MonoBehaviour {
 
 		InputManager.Instance.OnControl += new InputHandler(ReceiveControl);
 		
-		gizmo = (Gizmo)Gizmo.Instantiate(GizmoPrefab);
+		gizmo = Gizmo.Instantiate(GizmoPrefab);
 		gizmo.transform.parent = transform.parent;
 	}
 	
@@ -127,7 +127,7 @@ public class Control : MonoBehaviour {
 		// the board.
 		if (activeGamepiece != null) gizmoGamepiece = activeGamepiece;
 		
-		activeGamepiece = (Gamepiece)Gamepiece.Instantiate(GamepiecePrefab);
+		activeGamepiece = Gamepiece.Instantiate(GamepiecePrefab);
 		activeGamepiece.gameboard = gameboard;
 		activeGamepiece.transform.parent = gameboard.transform;
 		activeGamepiece.ForceMove(gameboard.RandomStart());

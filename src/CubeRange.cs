@@ -42,7 +42,7 @@ public class CubeDigit {
 				// Targets use y-2 with row 0 at the bottom, unlike CubeChar which flips to 2-y;
 				// the font rows appear upside down here relative to CubeChar.
 				pixels[x,y] = new DigitPixel(1-x, y-2, 0);
-				faces[x,y] = (GameObject) GameObject.Instantiate(CubeFont.Pixel);
+				faces[x,y] = GameObject.Instantiate(CubeFont.Pixel);
 				faces[x,y].transform.parent = gameObject.transform;
 				faces[x,y].transform.localPosition = new Vector3(x-1, y-2, 0);
 				faces[x,y].transform.localRotation = Quaternion.identity;
@@ -215,7 +215,7 @@ public class CubeChar {
 		for (int x = 0; x < 3; ++x) {
 			for (int y = 0; y < 5; ++y) {
 				if (pixels[x,y]) {
-					GameObject face = (GameObject) GameObject.Instantiate(prototypeFace);
+					GameObject face = GameObject.Instantiate(prototypeFace);
 					face.transform.parent = gameObject.transform;
 					// 2-y puts texture row 0 at the top, centring the glyph on (0,0) with x in
 					// -1..1 and y in -2..2.
@@ -389,7 +389,7 @@ public class CubeText : MonoBehaviour {
 	void Discard(Vector3 point) {
 		GetComponent<Collider>().enabled = false;
 		foreach (GameObject pixel in pixels) {
-			Backface backface = (Backface)GameObject.Instantiate(BackfacePrefab);
+			Backface backface = GameObject.Instantiate(BackfacePrefab);
 			backface.Epicenter = point;
 			backface.transform.position = pixel.transform.position;
 			// Each face is reparented under its own Backface before this object is destroyed, so

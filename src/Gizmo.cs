@@ -36,7 +36,7 @@ public class Gizmo : TransitionManager
 
 			// Initialize wheel and gimbals
 		wheelGimbal = new GameObject("Wheel Gimbal").AddComponent<GizmoComponent>();
-		wheel = (GizmoComponent)Instantiate(WheelPrefab);
+		wheel = Instantiate(WheelPrefab);
 		wheelGimbal.transform.parent = transform;
 		wheel.transform.parent = wheelGimbal.transform;
 		wheelGimbal.transform.localRotation = Quaternion.LookRotation(Axes.AxisToVector(wheelAxis).ToVector3());
@@ -49,7 +49,7 @@ public class Gizmo : TransitionManager
 		arrowGimbal.transform.localRotation = Quaternion.LookRotation(Axes.AxisToVector(arrowAxis).ToVector3(), Vector3.up);
 		for (int i = 0; i < 4; i++)
 		{
-			arrows[i] = (GizmoComponent)Instantiate(ArrowPrefabs[i]);
+			arrows[i] = Instantiate(ArrowPrefabs[i]);
 			arrows[i].transform.parent = arrowGimbal.transform;
 			arrows[i].transform.localPosition = arrowVectors[i].ToVector3() * arrowDistance[i];
 			arrows[i].transform.localRotation = Quaternion.LookRotation(arrowVectors[i].ToVector3());
