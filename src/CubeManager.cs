@@ -109,12 +109,12 @@ public class CubeManager : TransitionManager
 		{
 			if(neighbors[k] != null)
 			{
-				var updown = GetFace(k).gameObject.AddComponent<ProximityFadeIn>();
-				updown.SetStatus(status);
-				var updownOppose = neighbors[k].GetFace(IntVector.OppositeIndex(k));
-				updown.Counterpart = updownOppose.gameObject;
-				updown.ApplyToFace(GetFace(k));
-				updown.ApplyToFace(updownOppose);
+				var fade = GetFace(k).gameObject.AddComponent<ProximityFadeIn>();
+				fade.SetStatus(status);
+				var oppositeFace = neighbors[k].GetFace(IntVector.OppositeIndex(k));
+				fade.Counterpart = oppositeFace.gameObject;
+				fade.ApplyToFace(GetFace(k));
+				fade.ApplyToFace(oppositeFace);
 				neighbors[k].neighbors[IntVector.OppositeIndex(k)] = null;
 				neighbors[k] = null;
 			}
@@ -128,13 +128,13 @@ public class CubeManager : TransitionManager
 	/// </summary>
 	public int FreeAxis()
 	{
-		var NullAxes = new List<int>();
+		var freeAxes = new List<int>();
 		for(int k = 0; k < 6; k ++)
 		{
-			if(neighbors[k] == null)NullAxes.Add(IntVector.IndexToAxis(k));
+			if(neighbors[k] == null)freeAxes.Add(IntVector.IndexToAxis(k));
 		}
 
-		if(NullAxes.Count > 0)return NullAxes[Random.Range(0, NullAxes.Count)];
+		if(freeAxes.Count > 0)return freeAxes[Random.Range(0, freeAxes.Count)];
 
 		return IntVector.IndexToAxis(Random.Range(0, 6));
 	}

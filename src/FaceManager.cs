@@ -46,15 +46,15 @@ public class FaceManager : TransitionManager
 		int atlasIndexX = atlasIndex >> 3;
 		int atlasIndexY = atlasIndex & 7;
 		mesh = gameObject.GetComponent<MeshFilter>().mesh;
-		int sign1 = ((atlasIndexX % 2) == 1) ? (-1) : (1);
-		int sign2 = -(1 - (atlasIndexY % 2) * 2);
+		int signU = (atlasIndexX % 2 == 1) ? -1 : 1;
+		int signV = (atlasIndexY % 2 == 1) ? 1 : -1;
 		Vector2[] points = mesh.uv;
 		for(int k = 0; k < mesh.uv.Length; k ++)
 		{
 			points[k] = 0.125f * 
 			new Vector2(
-				atlasIndexX + sign1 * points[k].x + (1 - sign1) / 2,
-				atlasIndexY + sign2 * points[k].y + (1 - sign2) / 2
+				atlasIndexX + signU * points[k].x + (1 - signU) / 2,
+				atlasIndexY + signV * points[k].y + (1 - signV) / 2
 			);
 		}
 		mesh.uv = points;

@@ -306,12 +306,12 @@ public class Gameboard : Polycube {
 		if (level > 0) {
 			foreach (IntVector v in seed) {
 				foreach (IntVector w in v.Neighbors()) {
-					int z = w [1] - minX;
+					int x = w [1] - minX;
 					int y = w [2] - minY;
-					int x = w [3] - minZ;
+					int z = w [3] - minZ;
 					// Only cells with a lower value are expanded again, so a cell already given a
 					// higher level stops the spread there.
-					if (distance [z, y, x] < level) newSeed.Add (w);
+					if (distance [x, y, z] < level) newSeed.Add (w);
 				}
 			}
 			DescendDistance (newSeed, level);
@@ -386,19 +386,19 @@ public class Gameboard : Polycube {
 		IntVector fMaxX = f + IntVector.right;
 		IntVector fMaxY = f + IntVector.up;
 		IntVector fMaxZ = f + IntVector.forward;
-		IntVector fMaxP = fMaxX + IntVector.up;
-		IntVector fMaxQ = fMaxX + IntVector.forward;
-		IntVector fMaxR = fMaxY + IntVector.forward;
-		IntVector fMaxS = fMaxP + IntVector.forward;
+		IntVector fMaxXY = fMaxX + IntVector.up;
+		IntVector fMaxXZ = fMaxX + IntVector.forward;
+		IntVector fMaxYZ = fMaxY + IntVector.forward;
+		IntVector fMaxXYZ = fMaxXY + IntVector.forward;
 		v -= f.ToVector3 ();
 		return Mathf.Lerp (
 			Mathf.Lerp (
 				Mathf.Lerp (GetScale (f), GetScale (fMaxX), v.x),
-				Mathf.Lerp (GetScale (fMaxY), GetScale (fMaxP), v.x),
+				Mathf.Lerp (GetScale (fMaxY), GetScale (fMaxXY), v.x),
 				v.y),
 			Mathf.Lerp (
-				Mathf.Lerp (GetScale (fMaxZ), GetScale (fMaxQ), v.x),
-				Mathf.Lerp (GetScale (fMaxR), GetScale (fMaxS), v.x),
+				Mathf.Lerp (GetScale (fMaxZ), GetScale (fMaxXZ), v.x),
+				Mathf.Lerp (GetScale (fMaxYZ), GetScale (fMaxXYZ), v.x),
 				v.y),
 			v.z) / MaxTaxicabDistance;
 	}
@@ -566,16 +566,16 @@ public class Gameboard : Polycube {
 				j = filled.IndexOf (v [k]);
 				// Ground cells never glow; only cubes placed during play react.
 				if (j != -1 && !ground.Contains (v [k])) {
-					FaceManager fili = filledCubes [j].GetFace (IntVector.OppositeIndex (k));
-					FaceManager cube = gamepiece.GetCube (i).GetFace (IntVector.AxisToIndex (gamepiece.Rotation.AxisToIndex (IntVector.IndexToAxis (k))));
-					CoolingFade fade = fili.gameObject.AddComponent<CoolingFade> ();
+					FaceManager filledFace = filledCubes [j].GetFace (IntVector.OppositeIndex (k));
+					FaceManager pieceFace = gamepiece.GetCube (i).GetFace (IntVector.AxisToIndex (gamepiece.Rotation.AxisToIndex (IntVector.IndexToAxis (k))));
+					CoolingFade fade = filledFace.gameObject.AddComponent<CoolingFade> ();
 					fade.IntermediateStatus = FaceStatus.Hot;
 					fade.EventualStatus = FaceStatus.Default;
-					fade.Counterpart = cube.gameObject;
+					fade.Counterpart = pieceFace.gameObject;
 					fade.Threshold = 1;
 					fade.MaxIntensity = 0.75f;
-					fade.ApplyToFace (fili);
-					fade.ApplyToFace (cube);
+					fade.ApplyToFace (filledFace);
+					fade.ApplyToFace (pieceFace);
 					if (transition == null) {
 						fade.Deliver (null);
 					} else {
