@@ -236,7 +236,7 @@ public class Control : MonoBehaviour {
 					gameboard.Interference(activeGamepiece, transition);
 					activeGamepiece.CheckBoundary();
 					// Any move made while drop is held resets the drop timer.
-					if ((op.GetHashCode() & Operation.Drop.GetHashCode()) > 0)
+					if ((op & Operation.Drop) != Operation.None)
 					{
 						elapsedSeconds = 0;
 					}
@@ -310,7 +310,7 @@ public class Control : MonoBehaviour {
 		IntVector Near = Axes.AxisToVector(ForwardAxis(View));
 		// Right is forward crossed with down, on the floor plane.
 		IntVector Right = Near.Cross(IntVector.down);
-		IntVector direction = new IntVector(0, 0, 0);
+		IntVector direction = IntVector.zero;
 		if (forward.Keyed)		direction += Near;
 		if (left.Keyed)			direction += -Right;
 		if (back.Keyed)			direction += -Near;

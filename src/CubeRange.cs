@@ -54,11 +54,10 @@ public class CubeDigit {
 	}
 
 	public void ChangeDigit(int Digit) {
-		bool[,] space = new bool[3,5];
 		bool[,] fill = new bool[3,5];
 		// Only the first character of the number's text is used, so 12 shows as 1 and -3 shows as
 		// '-'.
-		space = CubeFont.GetChar(Digit.ToString()[0]);
+		bool[,] space = CubeFont.GetChar(Digit.ToString()[0]);
 		for (int x = 0; x < 3; ++x) {
 			for (int y = 0; y < 5; ++y) {
 				fill[x,y] = pixels[x,y].IsActive();
@@ -86,9 +85,8 @@ public class CubeDigit {
 		// Taking index i from a list that still holds 0..i always yields i, so order is simply
 		// 0..14 and traversal runs column by column from bottom.
 		for (int i = 14; i >= 0; --i) {
-			int khoi = i;
-			order[i] = mylist[khoi];
-			mylist.RemoveAt(khoi);
+			order[i] = mylist[i];
+			mylist.RemoveAt(i);
 		}
 		
 		//move pixels to their stations

@@ -11,7 +11,7 @@ public class Explode : Backface {
 	void FixedUpdate () {
 		elapsedSeconds += Time.fixedDeltaTime;
 		
-		Vector4 noise = new Vector4();
+		Vector4 noise;
 		SimplexNoise.Noise(NoiseScale * GetComponent<Rigidbody>().position, Time.time, out noise);
 		
 		Vector3 separation = transform.position - Epicenter;

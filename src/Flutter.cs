@@ -19,7 +19,7 @@ public class Flutter : Backface
 
 	void FixedUpdate()
 	{
-		Vector4 n = new Vector4();
+		Vector4 n;
 		SimplexNoise.Noise(NoiseScale * GetComponent<Rigidbody>().position, Time.time, out n);
 		// Desired velocity change: drift plus noise wind, scaled by the fade-in, minus current
 		// velocity.

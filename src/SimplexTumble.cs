@@ -5,7 +5,7 @@ public class SimplexTumble : MonoBehaviour {
 	float elapsedSeconds = 0f;
 	
 	void Start () {
-		Vector4 noise = new Vector4();
+		Vector4 noise;
 		SimplexNoise.Noise(transform.localPosition, 0f, out noise);
 		lastGradient = new Vector3(noise.x, noise.y, noise.z);
 	}
@@ -17,7 +17,7 @@ public class SimplexTumble : MonoBehaviour {
 	void Update () {
 		elapsedSeconds += Time.unscaledDeltaTime;
 		
-		Vector4 noise = new Vector4();
+		Vector4 noise;
 		SimplexNoise.Noise(transform.localPosition, 0.25f * elapsedSeconds, out noise);
 		Vector3 gradient = new Vector3(noise.x, noise.y, noise.z);
 		
