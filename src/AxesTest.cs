@@ -33,7 +33,7 @@ public class AxesTest : MonoBehaviour {
 		Debug.Log(axes.x + " " + axes.y + " " + axes.z);
 		
 		if (Input.GetKeyDown(KeyCode.L)) {
-			axes = axes * new Axes(1, 3, -2);
+			axes = axes * new Axes(Axes.X, Axes.Z, -Axes.Y);
 		}
 	}
 }

@@ -46,7 +46,7 @@ public class CubeManager : TransitionManager
 		DontDestroyOnLoad(this);
 	}
 
-	public Axes axes = new Axes(1, 2, 3);
+	public Axes axes = new Axes(Axes.X, Axes.Y, Axes.Z);
 	void OnDrawGizmos()
 	{
 		Gizmos.color = Color.red;

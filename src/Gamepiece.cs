@@ -17,7 +17,7 @@ public class Gamepiece : Polycube
 		get { return size; }
 	}
 	
-	Axes rotation = new Axes(1, 2, 3);
+	Axes rotation = new Axes(Axes.X, Axes.Y, Axes.Z);
 	
 	public Axes Rotation {
 		get { return rotation; }
